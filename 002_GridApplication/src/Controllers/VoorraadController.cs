@@ -127,7 +127,6 @@ namespace GridApplication.Controllers
             GelijkePartijenModel propp = new GelijkePartijenModel();
             string d = "E86BBADA-3F54-4B80-80A6-F8FB3A53081D";
             int v = 1;
-            LstregID = 456;
             _selectionListProp = propp.GetGelijkePartijen2(LstregID, d, v);
             return View(new GridModel(_selectionListProp));
         }

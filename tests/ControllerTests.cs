@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Mvc;
+using GridApplication.Controllers;
+using GridApplication.Models.ViewModels;
+using Telerik.Web.Mvc;
+using Xunit;
+
+namespace GridApplication.Tests
+{
+    public class ControllerTests
+    {
+        [Fact]
+        public void HomeIndexShowsTheWelcome()
+        {
+            Assert.Equal("Welcome to ASP.NET MVC!", ((ViewResult)new HomeController().Index()).ViewData["Message"]);
+        }
+
+        [Fact]
+        public void HomeErrorsRenderTheErrorView()
+        {
+            HomeController controller = FakeHttpContext.Attach(new HomeController());
+            ExceptionContext context = new ExceptionContext(controller.ControllerContext, new InvalidOperationException());
+            foreach (IExceptionFilter filter in typeof(HomeController).GetCustomAttributes(typeof(IExceptionFilter), true))
+            {
+                filter.OnException(context);
+            }
+            Assert.Equal("Error", ((ViewResult)context.Result).ViewName);
+        }
+
+        [Fact]
+        public void IndexPageSizeIsTenUntilTheSessionHoldsOne()
+        {
+            VoorraadController controller = FakeHttpContext.Attach(new VoorraadController());
+            Func<object> pageSize = () => ((ViewResult)controller.Index(null, null, null, null, null, null, null, null, null, null, null, null, null, null, null)).ViewData["PageSize"];
+            Assert.Equal(10, pageSize());
+            controller.Session["GridPageSize"] = "25";
+            Assert.Equal(25, pageSize());
+        }
+
+        [Fact]
+        public void StockGridHoldsTheSampleLots()
+        {
+            GridModel grid = (GridModel)((ViewResult)new VoorraadController()._AjaxVoorraadDataBinding()).Model;
+            Assert.Equal(2300, grid.Total);
+            ActueleVoorraadViewModel lot = grid.Data.Cast<ActueleVoorraadViewModel>().ElementAt(5);
+            Assert.Equal(new object[] { 5, 5, 5, 5, "Description", "GE", "EX", "70", 3.2m, "NL", new DateTime(2011, 1, 27), 0.3, "1000", 70m },
+                new object[] { lot.artikelID, lot.LstregID, lot.AanregID, lot.VoorraadStelen, lot.Omschrijving, lot.Kleurcode, lot.S01, lot.S02, lot.SteelPrijs, lot.LandHerkomst, lot.Leverdatum, lot.VolumeM3PerEenheid, lot.WarengroepNummer, lot.Lengte });
+        }
+
+        [Fact]
+        public void LengtesAreSixtySeventyEighty()
+        {
+            JsonResult json = (JsonResult)new VoorraadController()._Lengtes();
+            Assert.Equal(JsonRequestBehavior.AllowGet, json.JsonRequestBehavior);
+            Assert.Equal(new[] { "60:1", "70:2", "80:3" }, ((IEnumerable<SelectListItem>)json.Data).Select(i => i.Text + ":" + i.Value));
+        }
+
+        [Fact]
+        public void UpdateGridIsEmpty()
+        {
+            Assert.Equal(0, ((GridModel)((ViewResult)new VoorraadController()._UpdateGrid()).Model).Total);
+        }
+    }
+}
