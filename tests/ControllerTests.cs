@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
+using System.Web.Routing;
 using GridApplication.Controllers;
 using GridApplication.Models.ViewModels;
 using Telerik.Web.Mvc;
@@ -11,6 +12,19 @@ namespace GridApplication.Tests
 {
     public class ControllerTests
     {
+        [Fact]
+        public void RoutesLeadToTheActionsAndPassAxdResources()
+        {
+            RouteCollection routes = new RouteCollection();
+            MvcApplication.RegisterRoutes(routes);
+            // Route by route: RouteCollection.GetRouteData switches Mono to the web configuration,
+            // which has no connection string for the database tests running beside this one.
+            Func<string, RouteData> route = path => routes.Select(r => r.GetRouteData(new FakeHttpContext(path))).First(d => d != null);
+            Assert.Equal(new object[] { "Home", "Index" }, new[] { route("~/").Values["controller"], route("~/").Values["action"] });
+            Assert.Equal(new object[] { "Voorraad", "_Lengtes" }, new[] { route("~/Voorraad/_Lengtes").Values["controller"], route("~/Voorraad/_Lengtes").Values["action"] });
+            Assert.IsType<StopRoutingHandler>(route("~/WebResource.axd/x").RouteHandler);
+        }
+
         [Fact]
         public void HomeIndexShowsTheWelcome()
         {

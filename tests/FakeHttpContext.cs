@@ -7,12 +7,20 @@ namespace GridApplication.Tests
 {
     /// <summary>
     /// The request a controller gets from the web server: a session, a response and custom errors
-    /// on, routed to Home/Index.
+    /// on, for the given path (routed to Home/Index when attached to a controller).
     /// </summary>
     public class FakeHttpContext : HttpContextBase
     {
         private readonly FakeSession session = new FakeSession();
         private readonly FakeResponse response = new FakeResponse();
+        private readonly FakeRequest request = new FakeRequest();
+
+        public FakeHttpContext(string path = "~/")
+        {
+            request.Path = path;
+        }
+
+        public override HttpRequestBase Request { get { return request; } }
 
         public override HttpSessionStateBase Session { get { return session; } }
 
@@ -27,6 +35,15 @@ namespace GridApplication.Tests
             route.Values["action"] = "Index";
             controller.ControllerContext = new ControllerContext(new FakeHttpContext(), route, controller);
             return controller;
+        }
+
+        private class FakeRequest : HttpRequestBase
+        {
+            public string Path;
+
+            public override string AppRelativeCurrentExecutionFilePath { get { return Path; } }
+
+            public override string PathInfo { get { return ""; } }
         }
 
         private class FakeSession : HttpSessionStateBase
