@@ -20,8 +20,9 @@ namespace GridApplication.Tests
             // Route by route: RouteCollection.GetRouteData switches Mono to the web configuration,
             // which has no connection string for the database tests running beside this one.
             Func<string, RouteData> route = path => routes.Select(r => r.GetRouteData(new FakeHttpContext(path))).First(d => d != null);
-            Assert.Equal(new object[] { "Home", "Index" }, new[] { route("~/").Values["controller"], route("~/").Values["action"] });
-            Assert.Equal(new object[] { "Voorraad", "_Lengtes" }, new[] { route("~/Voorraad/_Lengtes").Values["controller"], route("~/Voorraad/_Lengtes").Values["action"] });
+            Func<string, string> action = path => { RouteValueDictionary values = route(path).Values; return values["controller"] + "/" + values["action"]; };
+            Assert.Equal("Home/Index", action("~/"));
+            Assert.Equal("Voorraad/_Lengtes", action("~/Voorraad/_Lengtes"));
             Assert.IsType<StopRoutingHandler>(route("~/WebResource.axd/x").RouteHandler);
         }
 
