@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Web.Mvc;
 using GridApplication.Controllers;
 using GridApplication.Data;
@@ -42,6 +43,19 @@ namespace GridApplication.Tests
             Assert.Empty(Rows(BeschikbaarheidRepository.getWebshopProperties(3), "WebshopProperties"));
             Assert.Equal(7, Rows(VoorraadRepository.getActueelAssortiment(User, "2"), "Assortiment")[0]["artikelID"]);
             Assert.Empty(Rows(VoorraadRepository.getActueelAssortiment(User, "3"), "Assortiment"));
+        }
+
+        [Fact]
+        public void RepositoriesCloseTheirOwnConnections()
+        {
+            // Two requests at a time, one round more than the pool's 100 connections.
+            Parallel.For(0, 101, new ParallelOptions { MaxDegreeOfParallelism = 2 }, i => Assert.Equal(new[] { 1, 1, 1, 1 }, new[]
+            {
+                BeschikbaarheidRepository.getBeschikbaarheidGH(2).Tables.Count,
+                BeschikbaarheidRepository.getBeschikbaarheidGH_LocTijd(2).Tables.Count,
+                BeschikbaarheidRepository.getWebshopProperties(2).Tables.Count,
+                VoorraadRepository.getActueelAssortiment(User, "2").Tables.Count
+            }));
         }
 
         [Fact]

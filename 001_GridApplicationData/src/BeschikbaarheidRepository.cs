@@ -7,15 +7,13 @@ namespace GridApplication.Data
 {
     public class BeschikbaarheidRepository
     {
-        private static SqlConnection sqlConnection;
-
         /// <summary>
         /// A new connection is built on every call from the "SQLConnectionString" entry. A missing
         /// entry throws inside the callers' try blocks and yields an empty result.
         /// </summary>
         private static SqlConnection GetConnection()
         {
-            sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
+            SqlConnection sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
             return sqlConnection;
         }
 
@@ -28,14 +26,16 @@ namespace GridApplication.Data
             DataSet ds = new DataSet();
             try
             {
-                sqlConnection = GetConnection();
-                sqlConnection.Open();
-                SqlCommand command = new SqlCommand("getBeschikbaarheidGH", sqlConnection);
-                command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = WebshopID;
+                using (SqlConnection sqlConnection = GetConnection())
+                {
+                    sqlConnection.Open();
+                    SqlCommand command = new SqlCommand("getBeschikbaarheidGH", sqlConnection);
+                    command.CommandType = CommandType.StoredProcedure;
+                    command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = WebshopID;
 
-                SqlDataAdapter da = new SqlDataAdapter(command);
-                da.Fill(ds, "BeschikbaarheidGH");
+                    SqlDataAdapter da = new SqlDataAdapter(command);
+                    da.Fill(ds, "BeschikbaarheidGH");
+                }
             }
             catch (ArgumentException)
             {
@@ -57,14 +57,16 @@ namespace GridApplication.Data
             DataSet ds = new DataSet();
             try
             {
-                sqlConnection = GetConnection();
-                sqlConnection.Open();
-                SqlCommand command = new SqlCommand("getWebshopProperties", sqlConnection);
-                command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = WebshopID;
+                using (SqlConnection sqlConnection = GetConnection())
+                {
+                    sqlConnection.Open();
+                    SqlCommand command = new SqlCommand("getWebshopProperties", sqlConnection);
+                    command.CommandType = CommandType.StoredProcedure;
+                    command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = WebshopID;
                 
-                SqlDataAdapter da = new SqlDataAdapter(command);
-                da.Fill(ds, "WebshopProperties");
+                    SqlDataAdapter da = new SqlDataAdapter(command);
+                    da.Fill(ds, "WebshopProperties");
+                }
             }
             catch (ArgumentException)
             {
@@ -86,14 +88,16 @@ namespace GridApplication.Data
             DataSet ds = new DataSet();
             try
             {
-                sqlConnection = GetConnection();
-                sqlConnection.Open();
-                SqlCommand command = new SqlCommand("getBeschikbaarheidGH_LocTijd", sqlConnection);
-                command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = webshopId;
+                using (SqlConnection sqlConnection = GetConnection())
+                {
+                    sqlConnection.Open();
+                    SqlCommand command = new SqlCommand("getBeschikbaarheidGH_LocTijd", sqlConnection);
+                    command.CommandType = CommandType.StoredProcedure;
+                    command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = webshopId;
 
-                SqlDataAdapter da = new SqlDataAdapter(command);
-                da.Fill(ds, "BeschikbaarheidGH_LocTijd");
+                    SqlDataAdapter da = new SqlDataAdapter(command);
+                    da.Fill(ds, "BeschikbaarheidGH_LocTijd");
+                }
             }
             catch (ArgumentException)
             {

@@ -11,11 +11,9 @@ namespace GridApplication.Data
     /// </summary>
     public class VoorraadRepository
     {
-        private static SqlConnection sqlConnection;
-
         private static SqlConnection GetConnection()
         {
-            sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
+            SqlConnection sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
             return sqlConnection;
         }
 
@@ -121,17 +119,19 @@ namespace GridApplication.Data
             try
             {
 
-                sqlConnection = GetConnection();
-                sqlConnection.Open();
-                SqlCommand command = new SqlCommand("getAssortiment", sqlConnection);
-                command.CommandType = CommandType.StoredProcedure;
-                // userId must be a GUID string and webshopId an integer string. Otherwise the
-                // conversion throws and the DataSet comes back with no tables.
-                command.Parameters.Add("@User_ID", SqlDbType.UniqueIdentifier).Value = new Guid(userId);
-                command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = Convert.ToInt32(webshopId);
+                using (SqlConnection sqlConnection = GetConnection())
+                {
+                    sqlConnection.Open();
+                    SqlCommand command = new SqlCommand("getAssortiment", sqlConnection);
+                    command.CommandType = CommandType.StoredProcedure;
+                    // userId must be a GUID string and webshopId an integer string. Otherwise the
+                    // conversion throws and the DataSet comes back with no tables.
+                    command.Parameters.Add("@User_ID", SqlDbType.UniqueIdentifier).Value = new Guid(userId);
+                    command.Parameters.Add("@Webshop_ID", SqlDbType.Int).Value = Convert.ToInt32(webshopId);
 
-                SqlDataAdapter da = new SqlDataAdapter(command);
-                da.Fill(assortimentDS, "Assortiment");
+                    SqlDataAdapter da = new SqlDataAdapter(command);
+                    da.Fill(assortimentDS, "Assortiment");
+                }
             }
             catch (ArgumentException)
             {
