@@ -7,6 +7,7 @@ using System.Web.Mvc;
 using GridApplication.Controllers;
 using GridApplication.Data;
 using GridApplication.Models;
+using GridApplication.Models.ViewModels;
 using GridApplication.Services;
 using SqlServer;
 using Telerik.Web.Mvc;
@@ -94,6 +95,14 @@ namespace GridApplication.Tests
             Assert.Equal(2299, locatieTijd.Rows.Count);
             Assert.Empty(locatieTijd.Select("LstregID = '2'"));
             Assert.Empty(beschikbaarheid.BeschikbaarheidKenmerken(stock, 3).Tables[0].Rows);
+        }
+
+        [Fact]
+        public void StockIsMarkedAndLimitedByTheUsersAssortment()
+        {
+            GridModel grid = (GridModel)((ViewResult)new VoorraadController()._AjaxVoorraadDataBinding()).Model;
+            Assert.Equal(new[] { 0, 1 }, grid.Data.Cast<ActueleVoorraadViewModel>().Where(l => l.Assortiment).Select(l => l.artikelID));
+            Assert.Equal(new[] { 7 }, new ActueleVoorraadViewModel().getActueleVoorraad(User, "2", true).Select(l => l.artikelID));
         }
 
         [Fact]

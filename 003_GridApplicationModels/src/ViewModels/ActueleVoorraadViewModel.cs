@@ -270,6 +270,7 @@ namespace GridApplication.Models.ViewModels
             // Creates a Beschikbaarheid instance that this method does not use further.
             Beschikbaarheid beschikbaarheidservices = new Beschikbaarheid();
             DataSet ds = VoorraadRepository.getActueleVoorraad(userId, webshopId);
+            DataSet assortiment = VoorraadRepository.getActueelAssortiment(userId, webshopId);
             IEnumerable<ActueleVoorraadViewModel> avvm = new List<ActueleVoorraadViewModel>();
 
             // Only the first table of the data set is read. An empty table gives an empty list
@@ -280,6 +281,11 @@ namespace GridApplication.Models.ViewModels
                 // filled.
                 ActueleVoorraadViewModel avmtemp = new ActueleVoorraadViewModel();
                 FillVoorraadModels(avmtemp, row);
+                // A lot is in the assortment when the user's assortment holds its article; with
+                // assortimentOk only those lots are listed.
+                avmtemp.Assortiment = assortiment.Tables.Count > 0 && assortiment.Tables[0].Select("artikelID = " + avmtemp.artikelID).Length > 0;
+                if (assortimentOk && !avmtemp.Assortiment)
+                    continue;
                 ((List<ActueleVoorraadViewModel>)avvm).Add(avmtemp);
             }
             return avvm;
