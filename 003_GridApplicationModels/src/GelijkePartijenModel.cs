@@ -134,9 +134,7 @@ namespace GridApplication.Models
         /// <param name="row">datarow with data</param>
         private void FillgelijkePartijenModel(GelijkePartijenModel gpm, DataRow row)
         {
-            // Convert.ToInt16 limits stock units to -32768 through 32767; a larger value throws
-            // OverflowException even though the property is an int.
-            gpm.VoorraadEenheden = Convert.ToInt16(row["VoorraadEenheden"]);
+            gpm.VoorraadEenheden = Convert.ToInt32(row["VoorraadEenheden"]);
             gpm.S01 = row["S01"].ToString();
             gpm.S02 = row["S02"].ToString();
             gpm.S03 = row["S03"].ToString();
