@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -57,7 +58,12 @@ namespace GridApplication.Tests
         [Fact]
         public void StockGridHoldsTheSampleLots()
         {
-            GridModel grid = (GridModel)((ViewResult)new VoorraadController()._AjaxVoorraadDataBinding()).Model;
+            // On a server whose culture writes dates day first, too.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("nl-NL");
+            GridModel grid;
+            try { grid = (GridModel)((ViewResult)new VoorraadController()._AjaxVoorraadDataBinding()).Model; }
+            finally { CultureInfo.CurrentCulture = culture; }
             Assert.Equal(2300, grid.Total);
             ActueleVoorraadViewModel lot = grid.Data.Cast<ActueleVoorraadViewModel>().ElementAt(5);
             Assert.Equal(new object[] { 5, 5, 5, 5, "Description", "GE", "EX", "70", 3.2m, "NL", new DateTime(2011, 1, 27), 0.3, "1000", 70m },

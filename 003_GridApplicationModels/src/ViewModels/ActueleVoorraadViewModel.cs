@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using GridApplication.Services;
 using System.Data;
 using GridApplication.Data;
@@ -326,10 +327,8 @@ namespace GridApplication.Models.ViewModels
             avvm.SteelPrijs = Math.Round(Convert.ToDecimal(row["SteelPrijs"]), 2);
             avvm.LandHerkomst = row["LandHerkomst"].ToString();
             avvm.Artikelgroep = row["Artikelgroep"].ToString();
-            // The date goes through ToString and is parsed again with the current culture, so a
-            // culture whose date format differs from the one the value is written in can fail or
-            // swap day and month.
-            avvm.Leverdatum = Convert.ToDateTime(row["Leverdatum"].ToString());
+            // A date written as text is read in month/day/year order, whatever the current culture.
+            avvm.Leverdatum = Convert.ToDateTime(row["Leverdatum"], CultureInfo.InvariantCulture);
             avvm.AantalRegels = Convert.ToInt32(row["AantalRegels"]);
             avvm.VoorraadEenheden = Convert.ToInt32(row["VoorraadEenheden"]);
             avvm.StelenPerEenheid = Convert.ToInt32(row["StelenPerEenheid"]);
