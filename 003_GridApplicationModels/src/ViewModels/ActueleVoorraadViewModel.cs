@@ -271,7 +271,11 @@ namespace GridApplication.Models.ViewModels
             // Creates a Beschikbaarheid instance that this method does not use further.
             Beschikbaarheid beschikbaarheidservices = new Beschikbaarheid();
             DataSet ds = VoorraadRepository.getActueleVoorraad(userId, webshopId);
-            DataSet assortiment = VoorraadRepository.getActueelAssortiment(userId, webshopId);
+            // The articles of the user's assortment; none when it cannot be read.
+            HashSet<int> assortiment = new HashSet<int>();
+            foreach (DataTable table in VoorraadRepository.getActueelAssortiment(userId, webshopId).Tables)
+                foreach (DataRow article in table.Rows)
+                    assortiment.Add(Convert.ToInt32(article["artikelID"]));
             IEnumerable<ActueleVoorraadViewModel> avvm = new List<ActueleVoorraadViewModel>();
 
             // Only the first table of the data set is read. An empty table gives an empty list
@@ -284,7 +288,7 @@ namespace GridApplication.Models.ViewModels
                 FillVoorraadModels(avmtemp, row);
                 // A lot is in the assortment when the user's assortment holds its article; with
                 // assortimentOk only those lots are listed.
-                avmtemp.Assortiment = assortiment.Tables.Count > 0 && assortiment.Tables[0].Select("artikelID = " + avmtemp.artikelID).Length > 0;
+                avmtemp.Assortiment = assortiment.Contains(avmtemp.artikelID);
                 if (assortimentOk && !avmtemp.Assortiment)
                     continue;
                 ((List<ActueleVoorraadViewModel>)avvm).Add(avmtemp);
