@@ -6,8 +6,8 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build GridApplication.slnx
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
-mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe 14330 001_GridApplicationData/sql/GridApplication.sql &
-fastcgi-mono-server4 /applications=/:"$PWD/002_GridApplication/src" /socket=tcp:127.0.0.1:9000 &
+mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe 14330 GridApplication.Data/sql/GridApplication.sql &
+fastcgi-mono-server4 /applications=/:"$PWD/GridApplication/src" /socket=tcp:127.0.0.1:9000 &
 nginx -p "$PWD/" -c nginx.conf -e stderr &
 echo "GridApplication: http://127.0.0.1:8080/"
 wait -n
