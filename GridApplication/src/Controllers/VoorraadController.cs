@@ -73,29 +73,29 @@ namespace GridApplication.Controllers
         public ActionResult _AjaxVoorraadDataBinding()
         {
             bool BuyerVoorraad = false;
-            ActueleVoorraadViewModel M = new ActueleVoorraadViewModel();
+            ActueleVoorraadViewModel viewModel = new ActueleVoorraadViewModel();
 
             // The grid receives this empty list when the fetch below throws.
-            IEnumerable<ActueleVoorraadViewModel> _geselecteerdeStringen = new List<ActueleVoorraadViewModel>();
-            string d = "E86BBADA-3F54-4B80-80A6-F8FB3A53081D";
-            string v = "1";
+            IEnumerable<ActueleVoorraadViewModel> _voorraad = new List<ActueleVoorraadViewModel>();
+            string userId = "E86BBADA-3F54-4B80-80A6-F8FB3A53081D";
+            string webshopId = "1";
             try
             {
-                _geselecteerdeStringen = M.getActueleVoorraad(d, v, BuyerVoorraad);
+                _voorraad = viewModel.getActueleVoorraad(userId, webshopId, BuyerVoorraad);
             }
             catch (Exception)
             {               
             }
    
-            return View(new GridModel(_geselecteerdeStringen) );
+            return View(new GridModel(_voorraad) );
         }
 
         [GridAction]
         public ActionResult _UpdateGrid()
         {
             // This action always binds an empty grid.
-            IEnumerable<GelijkePartijenModel> _selectionListProp = new List<GelijkePartijenModel>();
-            return View(new GridModel(_selectionListProp));
+            IEnumerable<GelijkePartijenModel> _gelijkePartijen = new List<GelijkePartijenModel>();
+            return View(new GridModel(_gelijkePartijen));
         }
 
         /// <summary>
@@ -123,12 +123,11 @@ namespace GridApplication.Controllers
         [GridAction]
         public ActionResult _AjaxGelijkePartijenDataBinding(int LstregID)
         {
-            IEnumerable<GelijkePartijenModel> _selectionListProp = new List<GelijkePartijenModel>();
-            GelijkePartijenModel propp = new GelijkePartijenModel();
-            string d = "E86BBADA-3F54-4B80-80A6-F8FB3A53081D";
-            int v = 1;
-            _selectionListProp = propp.GetGelijkePartijen2(LstregID, d, v);
-            return View(new GridModel(_selectionListProp));
+            GelijkePartijenModel model = new GelijkePartijenModel();
+            string userId = "E86BBADA-3F54-4B80-80A6-F8FB3A53081D";
+            int webshopId = 1;
+            IEnumerable<GelijkePartijenModel> _gelijkePartijen = model.GetGelijkePartijen2(LstregID, userId, webshopId);
+            return View(new GridModel(_gelijkePartijen));
         }
 
 
