@@ -110,19 +110,18 @@ namespace GridApplication.Models
         public IEnumerable<GelijkePartijenModel> GetGelijkePartijen2(int LstregID, string UserID, int WebshopID)
         {
             Beschikbaarheid beschikbaarheidservices = new Beschikbaarheid();
-            DataSet ds = new DataSet();
-            IEnumerable<GelijkePartijenModel> gpm = new List<GelijkePartijenModel>();
+            List<GelijkePartijenModel> gpm = new List<GelijkePartijenModel>();
             // The stock goes through three steps in this order: current stock for the user and
             // webshop, then filtered by characteristics, then by location and time, and only then
             // the lots equal to LstregID are picked from that result. The webshop id is passed as
             // a string to the repository and as an int to the availability steps.
-            ds = ProductsServices.GetGelijkePartijen(beschikbaarheidservices.BeschikbaarheidLocatieTijd(beschikbaarheidservices.BeschikbaarheidKenmerken(VoorraadRepository.getActueleVoorraad(UserID, WebshopID.ToString()), WebshopID), WebshopID), LstregID);
+            DataSet ds = ProductsServices.GetGelijkePartijen(beschikbaarheidservices.BeschikbaarheidLocatieTijd(beschikbaarheidservices.BeschikbaarheidKenmerken(VoorraadRepository.getActueleVoorraad(UserID, WebshopID.ToString()), WebshopID), WebshopID), LstregID);
             // Only the first table is read; no matches give an empty list.
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 GelijkePartijenModel gpmTemp = new GelijkePartijenModel();
                 FillgelijkePartijenModel(gpmTemp, row);
-                ((List<GelijkePartijenModel>)gpm).Add(gpmTemp);
+                gpm.Add(gpmTemp);
             }
             return gpm;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using GridApplication.Services;
 using System.Data;
 using GridApplication.Data;
 
@@ -268,15 +267,13 @@ namespace GridApplication.Models.ViewModels
         /// <returns></returns>
         public IEnumerable<ActueleVoorraadViewModel> getActueleVoorraad(string userId, string webshopId, bool assortimentOk)
         {
-            // Creates a Beschikbaarheid instance that this method does not use further.
-            Beschikbaarheid beschikbaarheidservices = new Beschikbaarheid();
             DataSet ds = VoorraadRepository.getActueleVoorraad(userId, webshopId);
             // The articles of the user's assortment; none when it cannot be read.
             HashSet<int> assortiment = new HashSet<int>();
             foreach (DataTable table in VoorraadRepository.getActueelAssortiment(userId, webshopId).Tables)
                 foreach (DataRow article in table.Rows)
                     assortiment.Add(Convert.ToInt32(article["artikelID"]));
-            IEnumerable<ActueleVoorraadViewModel> avvm = new List<ActueleVoorraadViewModel>();
+            List<ActueleVoorraadViewModel> avvm = new List<ActueleVoorraadViewModel>();
 
             // Only the first table of the data set is read. An empty table gives an empty list
             // rather than null.
@@ -291,7 +288,7 @@ namespace GridApplication.Models.ViewModels
                 avmtemp.Assortiment = assortiment.Contains(avmtemp.artikelID);
                 if (assortimentOk && !avmtemp.Assortiment)
                     continue;
-                ((List<ActueleVoorraadViewModel>)avvm).Add(avmtemp);
+                avvm.Add(avmtemp);
             }
             return avvm;
         }
