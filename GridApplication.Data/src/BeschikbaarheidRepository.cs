@@ -13,8 +13,7 @@ namespace GridApplication.Data
         /// </summary>
         private static SqlConnection GetConnection()
         {
-            SqlConnection sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
-            return sqlConnection;
+            return new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
         }
 
         /// <summary>

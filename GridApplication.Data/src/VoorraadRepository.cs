@@ -13,8 +13,7 @@ namespace GridApplication.Data
     {
         private static SqlConnection GetConnection()
         {
-            SqlConnection sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
-            return sqlConnection;
+            return new SqlConnection(ConfigurationManager.ConnectionStrings["SQLConnectionString"].ToString());
         }
 
         /// <summary>
@@ -57,8 +56,6 @@ namespace GridApplication.Data
             tbl.Columns.Add("WarengroepNummer");
             tbl.Columns.Add("KleurId");
             tbl.Columns.Add("Lengte");
-
-                x = 0;
 
                 for (x = 0; x < 2300; x++)
                 {
